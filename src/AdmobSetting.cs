@@ -99,6 +99,11 @@ public class AdmobSetting : MonoBehaviour
 
         // Create a 320x50 banner at the bottom of the screen.
         bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
+        bannerView.OnAdLoaded += this.HandleAdLoaded1;
+        bannerView.OnAdFailedToLoad += this.HandleAdFailedToLoad;
+        bannerView.OnAdOpening += this.HandleAdOpened1;
+        bannerView.OnAdClosed += this.HandleAdClosed1;
+        bannerView.OnAdLeavingApplication += this.HandleAdLeftApplication;
 
         AdRequest request = new AdRequest.Builder().Build();
         bannerView.LoadAd(request);
