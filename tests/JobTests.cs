@@ -44,8 +44,9 @@ public class JobTests
     {
         GameObject camera = new GameObject("Camera");
         camera.transform.position = new Vector3(0, 5, -10);
-        camera.AddComponent<Camera_Behavior>().player = player.gameObject;
-        camera.GetComponent<Camera_Behavior>().fovMultiplier = fovMultiplier;
+        Camera_Behavior follow = camera.AddComponent<Camera_Behavior>();
+        follow.player = player.gameObject;
+        follow.fovMultiplier = fovMultiplier;
         return camera.AddComponent<Camera>();
     }
 
