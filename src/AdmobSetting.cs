@@ -30,6 +30,11 @@ public class AdmobSetting : MonoBehaviour
     private bool rewardHandlersRegistered;
     private void Awake()
     {
+        if (instance != null && instance != this)
+        {
+            Destroy(this.gameObject);
+            return;
+        }
         instance = this;
 
         DontDestroyOnLoad(this.gameObject);
@@ -50,6 +55,10 @@ public class AdmobSetting : MonoBehaviour
     public void reqestInterstitial()
     {
         string adUnitId = interstitial_Android;
+        if (interstitial != null)
+        {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(adUnitId);
 
         // Called when an ad request has successfully loaded.

@@ -54,6 +54,11 @@ namespace GoogleMobileAds.Api
 
         public bool IsLoaded() => loaded;
 
+        /// <summary>
+        /// Releases the ad: it shows no more.
+        /// </summary>
+        public void Destroy() => loaded = false;
+
         protected void Load(string adUnitId)
         {
             loaded = !string.IsNullOrEmpty(adUnitId);

@@ -259,8 +259,8 @@ namespace UnityEngine
 
         /// <summary>
         /// Moves each Rigidbody by its velocity (no gravity, no collisions), calls Start on the
-        /// scripts that have not started, then Update, steps the coroutines and takes out what
-        /// Destroy marked.
+        /// scripts that have not started, then Update, none of them on what Destroy has already
+        /// marked, steps the coroutines and takes out what Destroy marked.
         /// </summary>
         public static void Frame(float deltaTime)
         {
@@ -269,7 +269,7 @@ namespace UnityEngine
             {
                 body.transform.position += body.velocity * deltaTime;
             }
-            List<MonoBehaviour> scripts = All<MonoBehaviour>().Where(s => s.enabled && s.gameObject.activeSelf).ToList();
+            List<MonoBehaviour> scripts = All<MonoBehaviour>().Where(s => s.enabled && s.gameObject.activeSelf && !doomed.Contains(s.gameObject)).ToList();
             foreach (MonoBehaviour script in scripts.Where(s => !s.started))
             {
                 script.started = true;
@@ -304,9 +304,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// Empties the scene: its objects are destroyed, as on unloading it.
+        /// </summary>
         public static void Clear()
         {
-            objects.Clear();
+            objects.ToList().ForEach(TakeOut);
             doomed.Clear();
             coroutines.Clear();
             Time.deltaTime = 0;

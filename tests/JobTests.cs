@@ -252,6 +252,16 @@ public class JobTests
     }
 
     [Fact]
+    public void AReloadedSceneKeepsTheFirstAdManagerAndRequestsNoAdsAgain()
+    {
+        AdmobSetting ads = Ads("test-unit");
+        Printed();
+        Assert.True(Ads("test-unit") == null);
+        Assert.Same(ads, AdmobSetting.instance);
+        Assert.Equal("", Printed());
+    }
+
+    [Fact]
     public void TheBannerIsShownAndHidden()
     {
         AdmobSetting ads = Ads("test-unit");
