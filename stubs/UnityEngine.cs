@@ -305,7 +305,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Empties the scene: its objects are destroyed, as on unloading it.
+        /// Empties the scene for a fresh start: every object is destroyed, those kept by
+        /// DontDestroyOnLoad included.
         /// </summary>
         public static void Clear()
         {
