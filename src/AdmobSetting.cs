@@ -97,7 +97,7 @@ public class AdmobSetting : MonoBehaviour
 
     private void RequestBanner()
     {
-        string adUnitId = (Banner_Android).ToString();
+        string adUnitId = Banner_Android;
 
 
 #if UNITY_EDITOR
